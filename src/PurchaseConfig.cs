@@ -29,9 +29,8 @@ public class PurchaseConfig : MonoBehaviour
 
     private void PurchaseManager_OnPurchaseConsumable(UnityEngine.Purchasing.PurchaseEventArgs args)
     {
-        // Each consumable adds 100 to the count cached at Awake, then stores it under the shared
-        // "Coins" key.
-        Purchase_Coins += 100;
+        // Each consumable adds 100 to the stored balance under the shared "Coins" key.
+        Purchase_Coins = PlayerPrefs.GetInt("Coins") + 100;
         PlayerPrefs.SetInt("Coins", Purchase_Coins);
         PlayerPrefs.Save();
     }

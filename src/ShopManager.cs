@@ -43,9 +43,8 @@ public class ShopManager : MonoBehaviour
     public void GiftSystem()
     {
         GiftTextObj.SetActive(true);
-        // The integer upper bound is exclusive, so the roll is 0-4. A 4 matches no case and adds
-        // no coins, but the text and sound still show.
-        int GiftRate = Random.Range(0, 5);
+        // The integer upper bound is exclusive, so the roll is 0-3, one for each case.
+        int GiftRate = Random.Range(0, 4);
 
         switch (GiftRate)
         {

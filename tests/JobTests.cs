@@ -43,4 +43,36 @@ public class JobTests
         Assert.Equal(82.5f, PlayerPrefs.GetFloat("forwardSpeed"));
         Assert.Equal(points + 0.3f, player.pointsPerSecond, 3);
     }
+
+    [Fact]
+    public void GiftAddsTheCoinsItsTextShowsThenHidesTheText()
+    {
+        Host.Do("menu");
+        ShopManager shop = Object.FindObjectOfType<ShopManager>();
+        for (int i = 0; i < 60; i++)
+        {
+            int coins = PlayerPrefs.GetInt("Coins");
+            Host.Do("gift");
+            Assert.Equal(coins + int.Parse(shop.GiftTxt.text.Trim('+', 'B', ' ')), PlayerPrefs.GetInt("Coins"));
+        }
+        Assert.True(shop.GiftTextObj.activeSelf);
+        Host.Wait(2);
+        Assert.False(shop.GiftTextObj.activeSelf);
+    }
+
+    [Fact]
+    public void PurchasesAddCoinsToTheStoredBalanceAndRemoveAdsOnlyOncePaid()
+    {
+        PlayerPrefs.SetInt("Coins", 50);
+        Host.Do("menu");
+        PurchaseConfig purchases = Object.FindObjectOfType<PurchaseConfig>();
+        Host.Do("gift");
+        int coins = PlayerPrefs.GetInt("Coins");
+        PurchaseManager.CompletePurchase("coins_100", true);
+        Assert.Equal(coins + 100, PlayerPrefs.GetInt("Coins"));
+        Assert.False(purchases.Ads_Removed);
+        PurchaseManager.CompletePurchase("remove_ads", false);
+        Host.Wait(Host.Step);
+        Assert.True(purchases.Ads_Removed);
+    }
 }
