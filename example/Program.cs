@@ -95,6 +95,9 @@ public static class Host
             SceneManager.MakePrefab(group);
             return group;
         }).ToArray();
+        ScoreConfig fan = Make("Fan").AddComponent<ScoreConfig>();
+        fan.coinRotation = 180;
+        fan.fan = true;
         for (int i = 0; i < 3; i++)
         {
             GameObject coin = Make("Coin" + i, null, "Coin");
@@ -103,9 +106,6 @@ public static class Host
             coin.AddComponent<Animator>();
             coin.AddComponent<Collider>();
         }
-        ScoreConfig fan = Make("Fan").AddComponent<ScoreConfig>();
-        fan.coinRotation = 180;
-        fan.fan = true;
         Make("Controls").AddComponent<VehControll>();
     }
 
