@@ -52,7 +52,7 @@ public class JobTests
     public void GiftAddsTheCoinsItsTextShowsThenHidesTheText()
     {
         Host.Do("menu");
-        ShopManager shop = Object.FindObjectOfType<ShopManager>();
+        ShopManager shop = Shop;
         for (int i = 0; i < 60; i++)
         {
             int coins = PlayerPrefs.GetInt("Coins");
