@@ -80,11 +80,12 @@ public class ShopManager : MonoBehaviour
         }
 
         a_source.PlayOneShot(giftSnd, 0.5f);
+        StopAllCoroutines();
         StartCoroutine(GiftedDelay());
     }
 
     /// <summary>
-    /// Each gift starts its own timer, so an earlier timer can hide the text of a later gift.
+    /// Hides the gift text 2 s after the latest gift; each gift stops the earlier timer.
     /// </summary>
     IEnumerator GiftedDelay()
     {

@@ -105,9 +105,9 @@ public class VehicleConfig : MonoBehaviour
             transform.Translate(Vector3.forward * forwardSpeed * Time.deltaTime);
 
             //Wheels rotation
-            LeftWheel.transform.rotation = Quaternion.Euler(transform.rotation.x, WheelRotation, transform.rotation.z);
+            LeftWheel.transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, WheelRotation, transform.rotation.eulerAngles.z);
 
-            RightWheel.transform.rotation = Quaternion.Euler(transform.rotation.x, WheelRotation, transform.rotation.z);
+            RightWheel.transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, WheelRotation, transform.rotation.eulerAngles.z);
 
             //Teleport transform to one of 4 different _vehPos
             Vector3 vehicleVec = new Vector3(_vehPos, transform.position.y, transform.position.z);
@@ -181,7 +181,7 @@ public class VehicleConfig : MonoBehaviour
 
     void OnTriggerEnter(Collider coll)
     {
-        if(coll.transform.tag == "Enemy")
+        if(coll.transform.tag == "Enemy" && !GameDie)
         {
             forwardSpeed = 0;
             DieObje.SetActive(true);

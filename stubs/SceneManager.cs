@@ -11,7 +11,7 @@ namespace UnityEngine.SceneManagement;
 public static class SceneManager
 {
     internal static readonly List<GameObject> objects = new List<GameObject>();
-    static readonly List<(MonoBehaviour owner, IEnumerator routine, double due)> coroutines = new List<(MonoBehaviour, IEnumerator, double)>();
+    internal static readonly List<(MonoBehaviour owner, IEnumerator routine, double due)> coroutines = new List<(MonoBehaviour, IEnumerator, double)>();
     static readonly List<(GameObject obj, double due)> destroys = new List<(GameObject, double)>();
     static double clock;
 

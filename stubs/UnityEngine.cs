@@ -126,6 +126,7 @@ public class MonoBehaviour : Component
     internal bool awake, started;
 
     public void StartCoroutine(IEnumerator routine) => SceneManager.Resume(this, routine);
+    public void StopAllCoroutines() => SceneManager.coroutines.RemoveAll(c => c.owner == this);
 }
 
 public class WaitForSeconds
@@ -189,6 +190,11 @@ public struct Quaternion
 
     // Rotates z degrees about z, then x about x, then y about y.
     public static Quaternion Euler(float x, float y, float z) => Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);
+
+    // Degrees in 0-360 for Euler's order: z, then x, then y.
+    public Vector3 eulerAngles => new Vector3(Deg(Math.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1))),
+        Deg(Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y))), Deg(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
+    static float Deg(double radians) => (float)((radians * 180 / Math.PI + 360) % 360);
 
     static Quaternion Axis(float ax, float ay, float az, float degrees)
     {
