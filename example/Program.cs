@@ -164,7 +164,7 @@ public static class Host
         Quaternion coin = GameObject.FindGameObjectWithTag("Coin").transform.rotation;
         return FormattableString.Invariant($"vehicle x {vehicle.position.x:0.0} z {vehicle.position.z:0.0} | score ")
             + $"{Object.FindObjectOfType<PlayerConfig>().ScoreTxt.text} | coins {PlayerPrefs.GetInt("Coins")} | coin turn "
-            + $"{(2 * Math.Atan2(coin.y, coin.w) * 180 / Math.PI + 360) % 360:0}° | road tiles {Object.FindObjectOfType<RoadManager>().transform.childCount} | "
+            + $"{coin.eulerAngles.y:0}° | road tiles {Object.FindObjectOfType<RoadManager>().transform.childCount} | "
             + $"obstacle groups {Object.FindObjectOfType<SpawnManager>().transform.childCount} | game over {Open(menu.GameOverPanel)}";
     }
 
