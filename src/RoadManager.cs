@@ -5,7 +5,7 @@ public class RoadManager : MonoBehaviour
     public GameObject[] tilePrefabs;
     Transform playerTransform;
 
-    private float spawnX = 0;
+    private float spawnZ = 0;
     private float tileLength = 120;
     private int amnTilesOnScreen = 2;
 
@@ -23,8 +23,8 @@ public class RoadManager : MonoBehaviour
     void LateUpdate()
     {
         // Spawns once the player passes a point two tiles behind the next spawn. After the two
-        // start tiles spawnX is 240, so this fires when z > 0.
-        if(playerTransform.position.z > spawnX - (amnTilesOnScreen * tileLength))
+        // start tiles spawnZ is 240, so this fires when z > 0.
+        if(playerTransform.position.z > spawnZ - (amnTilesOnScreen * tileLength))
         {
             SpawnTile();
         }
@@ -34,9 +34,9 @@ public class RoadManager : MonoBehaviour
     {
         GameObject obj =Instantiate(tilePrefabs[0]);
         obj.transform.SetParent(transform);
-        // Tiles are laid end to end along z; each one sits at spawnX, which then advances by
+        // Tiles are laid end to end along z; each one sits at spawnZ, which then advances by
         // tileLength.
-        obj.transform.position = new Vector3(0, 0, spawnX);
-        spawnX += tileLength;
+        obj.transform.position = new Vector3(0, 0, spawnZ);
+        spawnZ += tileLength;
     }
 }

@@ -6,10 +6,10 @@ public class SpawnManager : MonoBehaviour
     Transform playerTransform;
 
     /// <summary>
-    /// Obstacle groups start at z 240, 250 apart. After the two start spawns spawnX is 740, so the
+    /// Obstacle groups start at z 240, 250 apart. After the two start spawns spawnZ is 740, so the
     /// next spawn comes once the player passes z 240.
     /// </summary>
-    private float spawnX = 240;
+    private float spawnZ = 240;
     private float tileLength = 250;
     private int amnTilesOnScreen = 2;
 
@@ -26,7 +26,7 @@ public class SpawnManager : MonoBehaviour
     // Update is called once per frame
     void LateUpdate()
     {
-        if (playerTransform.position.z > spawnX - (amnTilesOnScreen * tileLength))
+        if (playerTransform.position.z > spawnZ - (amnTilesOnScreen * tileLength))
         {
             SpawnTile();
         }
@@ -39,7 +39,7 @@ public class SpawnManager : MonoBehaviour
         GameObject obj = Instantiate(Prefabs[Random.Range(0, Prefabs.GetLength(0))]);
         obj.transform.SetParent(transform);
         // y = 1 places obstacles one unit above the road tiles.
-        obj.transform.position = new Vector3(0, 1, spawnX);
-        spawnX += tileLength;
+        obj.transform.position = new Vector3(0, 1, spawnZ);
+        spawnZ += tileLength;
     }
 }
