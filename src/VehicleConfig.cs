@@ -74,12 +74,11 @@ public class VehicleConfig : MonoBehaviour
             forwardSpeed += 2.5f;
         }
         player.pointsPerSecond += 0.3f;
-        float forwardS = forwardSpeed;
         // Only speeds above 80 are saved for a continued run. Starting at 80, the first save is
         // 82.5 after 3 s.
-        if(forwardS > 80)
+        if(forwardSpeed > 80)
         {
-            PlayerPrefs.SetFloat("forwardSpeed", forwardS);
+            PlayerPrefs.SetFloat("forwardSpeed", forwardSpeed);
             PlayerPrefs.Save();
         }
        
