@@ -93,14 +93,14 @@ public class ShopManager : MonoBehaviour
         GiftTextObj.SetActive(false);
     }
 
-    public void NextVehicle(string _string)
+    public void NextVehicle(string direction)
     {
-        if (_string == "Plus")
+        if (direction == "Plus")
         {
             ShopVehicleNumbers += 1;
         }
 
-        if (_string == "Minus")
+        if (direction == "Minus")
         {
             ShopVehicleNumbers -= 1;
         }

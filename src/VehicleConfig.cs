@@ -151,9 +151,9 @@ public class VehicleConfig : MonoBehaviour
         }
     }
 
-    IEnumerator WheelTurn(float _Turn)
+    IEnumerator WheelTurn(float angle)
     {
-        WheelRotation = _Turn;
+        WheelRotation = angle;
         yield return new WaitForSeconds(0.3f);
         WheelRotation = 0;
     }
