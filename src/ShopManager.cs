@@ -17,7 +17,7 @@ public class ShopManager : MonoBehaviour
     public Text GiftTxt;
 
     public GameObject GiftTextObj;
-    private int ShopVehicleNumbers;
+    private int ShopVehicleNumber;
     private int S_Coins;
     private string PurchaseStatus;
     private string VehiclePrefs;
@@ -33,11 +33,11 @@ public class ShopManager : MonoBehaviour
 
         if (PlayerPrefs.HasKey("VehicleNumber"))
         {
-            ShopVehicleNumbers = PlayerPrefs.GetInt("VehicleNumber");
+            ShopVehicleNumber = PlayerPrefs.GetInt("VehicleNumber");
         }
         else
         {
-            ShopVehicleNumbers = 0;
+            ShopVehicleNumber = 0;
         }
     }
     public void GiftSystem()
@@ -97,26 +97,26 @@ public class ShopManager : MonoBehaviour
     {
         if (direction == "Plus")
         {
-            ShopVehicleNumbers += 1;
+            ShopVehicleNumber += 1;
         }
 
         if (direction == "Minus")
         {
-            ShopVehicleNumbers -= 1;
+            ShopVehicleNumber -= 1;
         }
 
         // Wraps at both ends. With 5 prefabs, Plus from 4 gives 0 and Minus from 0 gives 4.
-        if (ShopVehicleNumbers > veh_manager.VehiclePrefabs.Length - 1)
+        if (ShopVehicleNumber > veh_manager.VehiclePrefabs.Length - 1)
         {
-            ShopVehicleNumbers = 0;
+            ShopVehicleNumber = 0;
         }
 
-        if (ShopVehicleNumbers < 0)
+        if (ShopVehicleNumber < 0)
         {
-            ShopVehicleNumbers = veh_manager.VehiclePrefabs.Length - 1;
+            ShopVehicleNumber = veh_manager.VehiclePrefabs.Length - 1;
         }
 
-        veh_manager.DestroyAndSpawnVehicle(ShopVehicleNumbers);
+        veh_manager.DestroyAndSpawnVehicle(ShopVehicleNumber);
     }
 
     public void SelectBuggy()
@@ -131,7 +131,7 @@ public class ShopManager : MonoBehaviour
             // The unlock state is stored per vehicle as the string "Unlock" under its
             // VehicleNameID key.
             PlayerPrefs.SetString(vehID.VehicleNameID, "Unlock");
-            PlayerPrefs.SetInt("VehicleNumber", ShopVehicleNumbers);
+            PlayerPrefs.SetInt("VehicleNumber", ShopVehicleNumber);
             PlayerPrefs.SetInt("Coins", S_Coins);
             PlayerPrefs.Save();
 
@@ -143,9 +143,9 @@ public class ShopManager : MonoBehaviour
         // and then selecting take two presses.
         if (PurchaseStatus == "Unlock")
         {
-            veh_manager.whatIsVehicleNumber = ShopVehicleNumbers;
-            veh_manager.DestroyAndSpawnVehicle(ShopVehicleNumbers);
-            PlayerPrefs.SetInt("VehicleNumber", ShopVehicleNumbers);
+            veh_manager.whatIsVehicleNumber = ShopVehicleNumber;
+            veh_manager.DestroyAndSpawnVehicle(ShopVehicleNumber);
+            PlayerPrefs.SetInt("VehicleNumber", ShopVehicleNumber);
             PlayerPrefs.Save();
         }
     }
@@ -180,7 +180,7 @@ public class ShopManager : MonoBehaviour
         }
 
         // This runs after the "Select?" branch, so the active vehicle shows "Selected" instead.
-        if(PurchaseStatus == "Unlock" && veh_manager.whatIsVehicleNumber == ShopVehicleNumbers)
+        if(PurchaseStatus == "Unlock" && veh_manager.whatIsVehicleNumber == ShopVehicleNumber)
         {
             LockIMG.SetActive(false);
             VehicleStatusTxt.text = "Selected";
@@ -212,7 +212,7 @@ public class ShopManager : MonoBehaviour
     public void BackMenu()
     {
         // Leaving the shop discards the browsed index and respawns the selected vehicle.
-        ShopVehicleNumbers = veh_manager.whatIsVehicleNumber;
+        ShopVehicleNumber = veh_manager.whatIsVehicleNumber;
         veh_manager.DestroyAndSpawnVehicle(veh_manager.whatIsVehicleNumber);
         m_menu.GameShop();
     }
